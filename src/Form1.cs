@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Data.Sqlite;
 using Microsoft.VisualBasic;
@@ -12,6 +14,147 @@ namespace JetKTV2025;
 
 public partial class Form1 : Form
 {
+	// libmpv 播放器
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern IntPtr mpv_create();
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern int mpv_initialize(IntPtr ctx);
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern int mpv_set_property_string(IntPtr ctx, [MarshalAs(UnmanagedType.LPUTF8Str)] string name, [MarshalAs(UnmanagedType.LPUTF8Str)] string data);
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern IntPtr mpv_get_property_string(IntPtr ctx, [MarshalAs(UnmanagedType.LPUTF8Str)] string name);
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern int mpv_command(IntPtr ctx, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPUTF8Str)] string[] args);
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern IntPtr mpv_wait_event(IntPtr ctx, double timeout);
+	[DllImport("libmpv-2.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern void mpv_free(IntPtr data);
+	
+	internal IntPtr mpv_ctx;
+	internal int trackCount;
+	internal int ktvmode;
+	internal bool orgStereo;
+	internal bool theSingerChannel;
+	internal bool pasted;
+	internal bool isRestoringCache;
+	internal bool noMoreSong;
+	internal bool inKeyProcess;
+	internal string songName = "";
+	internal string songID = "";
+	internal string theKaraokeChannel = "";
+	internal string lastMixString = "";
+	internal string cacheFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "JetKTV2025.que");
+	internal markee markee;
+	internal logo logo;
+	
+	public Form1()
+	{
+		InitializeComponent();
+	}
+	
+	private void Form1_Load(object sender, EventArgs e)
+	{
+		Main.mainForm = this;
+		Main.readSettings();
+		Main.conn = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AUTO.DB"));
+		Main.conn.Open();
+		mpv_ctx = mpv_create();
+		mpv_initialize(mpv_ctx);
+		setVolume();
+		menuBack();
+		markee = new markee();
+		markee.Show();
+		logo = new logo();
+		logo.Show();
+		LoadPlaylistCache();
+		Timer1.Start();
+	}
+	
+	// 讀取 mpv 的屬性, 沒有時傳回 null
+	private string getProperty(string name)
+	{
+		IntPtr value = mpv_get_property_string(mpv_ctx, name);
+		if (value == IntPtr.Zero)
+		{
+			return null;
+		}
+		string result = Marshal.PtrToStringAnsi(value);
+		mpv_free(value);
+		return result;
+	}
+	
+	private static string toMinSec(decimal seconds)
+	{
+		return TimeSpan.FromSeconds(Convert.ToDouble(seconds)).ToString("mm\\:ss");
+	}
+	
+	private void Timer1_Tick(object sender, EventArgs e)
+	{
+		// 處理 mpv 的事件
+		IntPtr mpvEvent = mpv_wait_event(mpv_ctx, 0);
+		while (Marshal.ReadInt32(mpvEvent) != 0)
+		{
+			switch (Marshal.ReadInt32(mpvEvent))
+			{
+				case 8: // FILE_LOADED
+					trackCount = 0;
+					for (int i = 0; i < Conversions.ToInteger(getProperty("track-list/count")); i++)
+					{
+						if (getProperty("track-list/" + i + "/type") == "audio")
+						{
+							trackCount += 1;
+						}
+					}
+					Main.nowDuration = decimal.Parse(getProperty("duration") ?? "0", CultureInfo.InvariantCulture);
+					Main.isLoading = false;
+					setPitch();
+					setVolume();
+					setZoomMode(Main.zoomMode);
+					break;
+				case 7: // END_FILE: 0 EOF, 2 STOP, 4 ERROR
+					int reason = Marshal.ReadInt32(Marshal.ReadIntPtr(mpvEvent, 16));
+					if (reason == 0 || reason == 4)
+					{
+						doPlay();
+					}
+					break;
+			}
+			mpvEvent = mpv_wait_event(mpv_ctx, 0);
+		}
+		if (Main.isPlaying)
+		{
+			Label1.Text = toMinSec(GetCurrentTime()) + " / " + toMinSec(Main.nowDuration);
+			Main.nowTime = Label1.Text;
+		}
+	}
+	
+	public void PlayFile(string path)
+	{
+		Main.isPlaying = true;
+		Main.isLoading = true;
+		Main.isPaused = false;
+		mpv_set_property_string(mpv_ctx, "pause", "no");
+		mpv_command(mpv_ctx, new string[] {"loadfile", path, null});
+		labStatus.Text = "播放中: " + Main.songTitle;
+		setButton();
+	}
+	
+	public void StopPlay()
+	{
+		mpv_command(mpv_ctx, new string[] {"stop", null});
+	}
+	
+	public void StopRecord()
+	{
+		mpv_set_property_string(mpv_ctx, "stream-record", "");
+	}
+	
+	public decimal GetCurrentTime()
+	{
+		string pos = getProperty("time-pos");
+		return pos == null ? 0m : decimal.Parse(pos, CultureInfo.InvariantCulture);
+	}
+	
 	
 	//播放
 	public void playNext()
@@ -393,6 +536,18 @@ public partial class Form1 : Form
 		Main.writeIni("Settings", "Volume", Main.nowVolume.ToString("0"));
 	}
 	
+	public void volUp()
+	{
+		Main.nowVolume = Math.Min(100, Main.nowVolume + 5);
+		setVolume();
+	}
+	
+	public void volDown()
+	{
+		Main.nowVolume = Math.Max(0, Main.nowVolume - 5);
+		setVolume();
+	}
+	
 	// 音調
 	public void setPitch()
 	{
@@ -683,6 +838,63 @@ public partial class Form1 : Form
 		doLostFocus();
 	}
 	
+	
+	//點歌
+	public void addQueByID(string theID)
+	{
+		var command = new SqliteCommand("SELECT * FROM Songs WHERE ID = @ID", Main.conn);
+		command.Parameters.AddWithValue("@ID", theID);
+		using SqliteDataReader sdr = command.ExecuteReader();
+		if (!sdr.Read())
+		{
+			labStatus.Text = "查無此歌號: " + theID;
+			return;
+		}
+		checkList();
+		string dbPath = sdr["Path"].ToString().Trim();
+		if (Operators.CompareString(Strings.Right(dbPath, 1), "\\", false) != 0)
+		{
+			dbPath = dbPath + "\\";
+		}
+		lstQue.Items.Add(dbPath + sdr["FileName"].ToString().Trim());
+		lstFilename.Items.Add(string.Join("\t", sdr["singerlist"], sdr["ID"], "", sdr["Channel"], sdr["Title"]));
+		sdr.Close();
+		Main.getPlaylist();
+		AutoPlay();
+		SavePlaylistCache();
+	}
+	
+	//選單: 歌手
+	public void menuBack()
+	{
+		lstMenu.Items.Clear();
+		var command = new SqliteCommand("SELECT DISTINCT singerlist FROM Songs ORDER BY singerlist", Main.conn);
+		using SqliteDataReader sdr = command.ExecuteReader();
+		while (sdr.Read())
+		{
+			lstMenu.Items.Add(sdr["singerlist"].ToString().Trim());
+		}
+	}
+	
+	//選單: 歌手的歌曲, 或點選歌曲
+	public void menuSelect()
+	{
+		string theItem = lstMenu.SelectedItem.ToString().Split('\t')[0];
+		if (Versioned.IsNumeric(theItem))
+		{
+			addQueByID(theItem);
+			return;
+		}
+		lstMenu.Items.Clear();
+		var command = new SqliteCommand("SELECT ID, Title FROM Songs WHERE singerlist = @singer ORDER BY ID", Main.conn);
+		command.Parameters.AddWithValue("@singer", theItem);
+		using SqliteDataReader sdr = command.ExecuteReader();
+		while (sdr.Read())
+		{
+			lstMenu.Items.Add(sdr["ID"].ToString().Trim() + "\t" + sdr["Title"].ToString().Trim());
+		}
+		lstMenu.SelectedIndex = lstMenu.Items.Count > 0 ? 0 : -1;
+	}
 	
 	private void lstQue_DragEnter(object sender, DragEventArgs e)
 	{
@@ -996,6 +1208,24 @@ public partial class Form1 : Form
 		Main.nowPos = GetCurrentTime();
 		// Forward seeking is capped at the duration, and rewind never goes below zero.
 		SeekTo(Math.Min(Convert.ToDecimal(Main.nowDuration), Main.nowPos + 5m));
+	}
+	
+	public void showStatus()
+	{
+		labStatus.Text = new string[] {"", "立體聲", "伴唱", "原唱"}[ktvmode] + "  音調 " + Conversions.ToString(Main.nowPitch);
+	}
+	
+	public void setButton()
+	{
+		btnPause.Text = Main.isPaused ? "▶\uFE0E" : "⏸\uFE0E";
+		btnPause.Enabled = Main.isPlaying || lstQue.Items.Count > 0;
+		setBtnPitch(Main.isPlaying);
+	}
+	
+	// 移走按鈕的焦點, 讓按鍵回到 Form1_KeyDown
+	public void doLostFocus()
+	{
+		ActiveControl = null;
 	}
 	
 	//按鈕
