@@ -59,6 +59,8 @@ public partial class Form1 : Form
 		Main.conn = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AUTO.DB"));
 		Main.conn.Open();
 		mpv_ctx = mpv_create();
+		// 影片視窗換歌時不關閉 (關閉再開會讓 Linux 的 Mesa 弄壞程式的連線)
+		mpv_set_property_string(mpv_ctx, "force-window", "yes");
 		mpv_initialize(mpv_ctx);
 		setVolume();
 		menuBack();
@@ -1179,6 +1181,8 @@ public partial class Form1 : Form
 				case Keys.F8:
 					markee.Visible = !markee.Visible;
 					logo.Visible = !logo.Visible;
+					// 疊加視窗顯示後, 按鍵要回到主視窗
+					Focus();
 					break;
 			}
 			inKeyProcess = false;

@@ -23,6 +23,4 @@ public class logo : Form
 		labLogo.Text = Application.ProductName;
 		Controls.Add(labLogo);
 	}
-	
-	protected override bool ShowWithoutActivation => true;
 }

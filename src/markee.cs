@@ -34,8 +34,6 @@ public class markee : Form
 		timerMarkee.Start();
 	}
 	
-	protected override bool ShowWithoutActivation => true;
-	
 	private void timerMarkee_Tick(object sender, EventArgs e)
 	{
 		labMarkee.Left -= 3;
