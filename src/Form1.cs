@@ -59,8 +59,8 @@ public partial class Form1 : Form
 		Main.conn = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AUTO.DB"));
 		Main.conn.Open();
 		mpv_ctx = mpv_create();
-		// 影片視窗換歌時不關閉 (關閉再開會讓 Linux 的 Mesa 弄壞程式的連線)
-		mpv_set_property_string(mpv_ctx, "force-window", "yes");
+		// 只有軟體繪圖 (沒有顯示卡驅動) 時也用 gpu 輸出影片, 不退到 SDL: SDL 會弄壞 WinForms 的 X11 連線
+		mpv_set_property_string(mpv_ctx, "gpu-sw", "yes");
 		mpv_initialize(mpv_ctx);
 		setVolume();
 		menuBack();
@@ -73,7 +73,7 @@ public partial class Form1 : Form
 	}
 	
 	// 讀取 mpv 的屬性, 沒有時傳回 null
-	private string getProperty(string name)
+	internal string getProperty(string name)
 	{
 		IntPtr value = mpv_get_property_string(mpv_ctx, name);
 		if (value == IntPtr.Zero)
