@@ -881,15 +881,16 @@ public partial class Form1 : Form
 	//選單: 歌手的歌曲, 或點選歌曲
 	public void menuSelect()
 	{
-		string theItem = lstMenu.SelectedItem.ToString().Split('\t')[0];
-		if (Versioned.IsNumeric(theItem))
+		// 歌曲列是 "ID\t歌名", 歌手列沒有 tab (歌手名也可能是數字)
+		string[] theItem = lstMenu.SelectedItem.ToString().Split('\t');
+		if (theItem.Length > 1)
 		{
-			addQueByID(theItem);
+			addQueByID(theItem[0]);
 			return;
 		}
 		lstMenu.Items.Clear();
 		var command = new SqliteCommand("SELECT ID, Title FROM Songs WHERE singerlist = @singer ORDER BY ID", Main.conn);
-		command.Parameters.AddWithValue("@singer", theItem);
+		command.Parameters.AddWithValue("@singer", theItem[0]);
 		using SqliteDataReader sdr = command.ExecuteReader();
 		while (sdr.Read())
 		{
