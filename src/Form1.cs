@@ -100,7 +100,8 @@ public partial class Form1 : Form
 			{
 				case 8: // FILE_LOADED
 					trackCount = 0;
-					for (int i = 0; i < Conversions.ToInteger(getProperty("track-list/count")); i++)
+					int tracks = Conversions.ToInteger(getProperty("track-list/count"));
+					for (int i = 0; i < tracks; i++)
 					{
 						if (getProperty("track-list/" + i + "/type") == "audio")
 						{
