@@ -324,8 +324,8 @@ public partial class Form1 : Form
 		}
 		else
 		{
-			// The flag is flipped before mpv is called. If the call fails, isPaused has already
-			// been inverted while the button label keeps its old text.
+			// The flag is flipped before mpv is called. If the call fails, it is flipped back, so
+			// isPaused and the button label still match the player.
 			Main.isPaused = !Main.isPaused;
 			
 			string pauseValue = Main.isPaused ? "yes" : "no";
@@ -333,6 +333,7 @@ public partial class Form1 : Form
 			
 			if (result != 0)
 			{
+				Main.isPaused = !Main.isPaused;
 				MessageBox.Show("Failed To Set pause Property: " + Conversions.ToString(result));
 				return;
 			}
@@ -480,9 +481,9 @@ public partial class Form1 : Form
 							}
 							else if (parts.Length == 1)
 							{
-								// 兼容舊格式：只有一項則用作兩個欄位
+								// 兼容舊格式：只有檔案路徑, 顯示列用拖放檔案的格式 (歌號欄空白, 第 4 欄放路徑)
 								lstQue.Items.Add(parts[0]);
-								lstFilename.Items.Add(parts[0]);
+								lstFilename.Items.Add(string.Format("檔案播放{0}{1}{2}{3}{4}", "\t", "\t", "\t", "\t", parts[0]));
 							}
 						}
 					}
@@ -969,225 +970,232 @@ public partial class Form1 : Form
 		if (!inKeyProcess)
 		{
 			inKeyProcess = true;
-			switch (keyCode)
+			try
 			{
+				switch (keyCode)
+				{
 				
-				// #KEY_INPUT
-				case Keys.NumPad0:
-				case Keys.NumPad1:
-				case Keys.NumPad2:
-				case Keys.NumPad3:
-				case Keys.NumPad4:
-				case Keys.NumPad5:
-				case Keys.NumPad6:
-				case Keys.NumPad7:
-				case Keys.NumPad8:
-				case Keys.NumPad9:
-					object theInt;
-					theInt = keyCode - Keys.NumPad0;
-					// Song IDs are capped at five digits, and typing a digit clears the menu
-					// selection.
-					if (labSongID.Text.Length < 5)
-					{
-						labSongID.Text = labSongID.Text + Conversions.ToString(theInt);
-						lstMenu.SelectedIndex = -1;
-					}
-					break;
-				
-				case Keys.D0:
-				case Keys.D1:
-				case Keys.D2:
-				case Keys.D3:
-				case Keys.D4:
-				case Keys.D5:
-				case Keys.D6:
-				case Keys.D7:
-				case Keys.D8:
-				case Keys.D9:
-					theInt = keyCode - Keys.D0;
-					if (labSongID.Text.Length < 5)
-					{
-						labSongID.Text = labSongID.Text + Conversions.ToString(theInt);
-						lstMenu.SelectedIndex = -1;
-					}
-					break;
-				
-				// #KEY_UP
-				case Keys.Up:
-					if (lstMenu.SelectedIndex < 0)
-					{
-						lstMenu.SelectedIndex = 0;
-					}
-					else
-					{
-						if (lstMenu.SelectedIndex > 0)
+					// #KEY_INPUT
+					case Keys.NumPad0:
+					case Keys.NumPad1:
+					case Keys.NumPad2:
+					case Keys.NumPad3:
+					case Keys.NumPad4:
+					case Keys.NumPad5:
+					case Keys.NumPad6:
+					case Keys.NumPad7:
+					case Keys.NumPad8:
+					case Keys.NumPad9:
+						object theInt;
+						theInt = keyCode - Keys.NumPad0;
+						// Song IDs are capped at five digits, and typing a digit clears the menu
+						// selection.
+						if (labSongID.Text.Length < 5)
 						{
-							var argthis = lstMenu;
-							argthis.SelectedIndex--;
+							labSongID.Text = labSongID.Text + Conversions.ToString(theInt);
+							lstMenu.SelectedIndex = -1;
 						}
-					}
-					break;
+						break;
 				
-				// #KEY_DOWN
-				case Keys.Down:
-					if (lstMenu.SelectedIndex < 0)
-					{
-						lstMenu.SelectedIndex = 0;
-					}
-					else
-					{
-						// Down stops at the first blank menu row, so padding rows at the end
-						// cannot be selected.
-						if (lstMenu.SelectedIndex < lstMenu.Items.Count - 1 && Operators.ConditionalCompareObjectNotEqual(NewLateBinding.LateGet(lstMenu.Items[lstMenu.SelectedIndex + 1], null, "trim", new object[0], null, null, null), "", false))
+					case Keys.D0:
+					case Keys.D1:
+					case Keys.D2:
+					case Keys.D3:
+					case Keys.D4:
+					case Keys.D5:
+					case Keys.D6:
+					case Keys.D7:
+					case Keys.D8:
+					case Keys.D9:
+						theInt = keyCode - Keys.D0;
+						if (labSongID.Text.Length < 5)
 						{
-							var argthis1 = lstMenu;
-							argthis1.SelectedIndex++;
+							labSongID.Text = labSongID.Text + Conversions.ToString(theInt);
+							lstMenu.SelectedIndex = -1;
 						}
-					}
-					break;
+						break;
 				
-				// #KEY_PAGEDOWN
-				case Keys.PageDown:
-					if (lstMenu.SelectedIndex < 0)
-					{
-						lstMenu.SelectedIndex = 0;
-					}
-					else
-					{
-						int targetIndex = lstMenu.SelectedIndex + 10;
-						if (targetIndex >= lstMenu.Items.Count)
+					// #KEY_UP
+					case Keys.Up:
+						if (lstMenu.SelectedIndex < 0)
 						{
-							targetIndex = lstMenu.Items.Count - 1;
+							lstMenu.SelectedIndex = 0;
 						}
-						lstMenu.SelectedIndex = targetIndex;
-					}
-					break;
-				
-				// #KEY_PAGEUP
-				case Keys.PageUp:
-					if (lstMenu.SelectedIndex < 0)
-					{
-						lstMenu.SelectedIndex = 0;
-					}
-					else
-					{
-						int targetIndex = lstMenu.SelectedIndex - 10;
-						if (targetIndex < 0)
+						else
 						{
-							targetIndex = 0;
+							if (lstMenu.SelectedIndex > 0)
+							{
+								var argthis = lstMenu;
+								argthis.SelectedIndex--;
+							}
 						}
-						lstMenu.SelectedIndex = targetIndex;
-					}
-					break;
+						break;
 				
-				// #KEY_DELETE
-				case Keys.BrowserBack:
-				case Keys.Delete:
-					menuBack();
-					break;
+					// #KEY_DOWN
+					case Keys.Down:
+						if (lstMenu.SelectedIndex < 0)
+						{
+							lstMenu.SelectedIndex = 0;
+						}
+						else
+						{
+							// Down stops at the first blank menu row, so padding rows at the end
+							// cannot be selected.
+							if (lstMenu.SelectedIndex < lstMenu.Items.Count - 1 && Operators.ConditionalCompareObjectNotEqual(NewLateBinding.LateGet(lstMenu.Items[lstMenu.SelectedIndex + 1], null, "trim", new object[0], null, null, null), "", false))
+							{
+								var argthis1 = lstMenu;
+								argthis1.SelectedIndex++;
+							}
+						}
+						break;
 				
-				// #KEY_BACK
-				case Keys.Back:
-					int theLen;
-					theLen = Microsoft.VisualBasic.Strings.Len(labSongID.Text);
-					if (theLen > 0)
-					{
-						labSongID.Text = Microsoft.VisualBasic.Strings.Left(labSongID.Text, theLen - 1);
-					}
-					break;
+					// #KEY_PAGEDOWN
+					case Keys.PageDown:
+						if (lstMenu.SelectedIndex < 0)
+						{
+							lstMenu.SelectedIndex = 0;
+						}
+						else
+						{
+							int targetIndex = lstMenu.SelectedIndex + 10;
+							if (targetIndex >= lstMenu.Items.Count)
+							{
+								targetIndex = lstMenu.Items.Count - 1;
+							}
+							lstMenu.SelectedIndex = targetIndex;
+						}
+						break;
 				
-				// #KEY_ENTER
-				case Keys.Enter:
-					// 針對顯示値，同時處理數字ID與中文歌手
+					// #KEY_PAGEUP
+					case Keys.PageUp:
+						if (lstMenu.SelectedIndex < 0)
+						{
+							lstMenu.SelectedIndex = 0;
+						}
+						else
+						{
+							int targetIndex = lstMenu.SelectedIndex - 10;
+							if (targetIndex < 0)
+							{
+								targetIndex = 0;
+							}
+							lstMenu.SelectedIndex = targetIndex;
+						}
+						break;
+				
+					// #KEY_DELETE
+					case Keys.BrowserBack:
+					case Keys.Delete:
+						menuBack();
+						break;
+				
+					// #KEY_BACK
+					case Keys.Back:
+						int theLen;
+						theLen = Microsoft.VisualBasic.Strings.Len(labSongID.Text);
+						if (theLen > 0)
+						{
+							labSongID.Text = Microsoft.VisualBasic.Strings.Left(labSongID.Text, theLen - 1);
+						}
+						break;
+				
+					// #KEY_ENTER
+					case Keys.Enter:
+						// 針對顯示値，同時處理數字ID與中文歌手
 					
-					if (lstMenu.SelectedIndex < 0)
-					{
-						// Enter with no menu selection queues only a full five-digit ID. The typed
-						// text is always cleared afterwards.
-						if (labSongID.Text.Length == 5)
+						if (lstMenu.SelectedIndex < 0)
 						{
-							string theStrID = labSongID.Text.Trim();
-							addQueByID(theStrID);
+							// Enter with no menu selection queues only a full five-digit ID. The typed
+							// text is always cleared afterwards.
+							if (labSongID.Text.Length == 5)
+							{
+								string theStrID = labSongID.Text.Trim();
+								addQueByID(theStrID);
+							}
+							labSongID.Text = "";
 						}
-						labSongID.Text = "";
-					}
-					else
-					{
-						menuSelect();
-					}
-					break;
+						else
+						{
+							menuSelect();
+						}
+						break;
 				
-				// #KEY_PITCH_UP
-				case Keys.MediaNextTrack:
-					pitchUp();
-					break;
+					// #KEY_PITCH_UP
+					case Keys.MediaNextTrack:
+						pitchUp();
+						break;
 				
-				// #KEY_PITCH_DOWN
-				case Keys.MediaPreviousTrack:
-					pitchDown();
-					break;
+					// #KEY_PITCH_DOWN
+					case Keys.MediaPreviousTrack:
+						pitchDown();
+						break;
 				
-				// #KEY_VOLUME_UP
-				case Keys.Add:
-				case Keys.VolumeUp:
-					volUp();
-					break;
+					// #KEY_VOLUME_UP
+					case Keys.Add:
+					case Keys.VolumeUp:
+						volUp();
+						break;
 				
-				// #KEY_VOLUME_DOWN
-				case Keys.Subtract:
-				case Keys.VolumeDown:
-					volDown();
-					break;
+					// #KEY_VOLUME_DOWN
+					case Keys.Subtract:
+					case Keys.VolumeDown:
+						volDown();
+						break;
 				
-				// #KEY_FAST_REWIND
-				case Keys.Left:
-				case Keys.Oemcomma:
-					setFR();
-					break;
+					// #KEY_FAST_REWIND
+					case Keys.Left:
+					case Keys.Oemcomma:
+						setFR();
+						break;
 				
-				// #KEY_FAST_FORWARD
-				case Keys.Right:
-				case Keys.OemPeriod:
-					setFF();
-					break;
+					// #KEY_FAST_FORWARD
+					case Keys.Right:
+					case Keys.OemPeriod:
+						setFF();
+						break;
 				
-				// #KEY_FUNCTION
-				case Keys.X:
-				case Keys.MediaPlayPause:
-					cutSong();
-					break;
+					// #KEY_FUNCTION
+					case Keys.X:
+					case Keys.MediaPlayPause:
+						cutSong();
+						break;
 				
-				// #KEY_PAUSE
-				case Keys.Space:
-					doPause();
-					break;
+					// #KEY_PAUSE
+					case Keys.Space:
+						doPause();
+						break;
 				
-				// #KEY_KTV
-				case Keys.Home:
-				case Keys.BrowserHome:
-					karaokeModeToggle();
-					break;
+					// #KEY_KTV
+					case Keys.Home:
+					case Keys.BrowserHome:
+						karaokeModeToggle();
+						break;
 				
-				// #KEY_STEREO
-				case Keys.End:
-				case Keys.Apps:
-					setStereoMode();
-					break;
+					// #KEY_STEREO
+					case Keys.End:
+					case Keys.Apps:
+						setStereoMode();
+						break;
 				
-				// #KEY_ZOOM
-				case Keys.VolumeMute:
-					setZoomMode();
-					break;
+					// #KEY_ZOOM
+					case Keys.VolumeMute:
+						setZoomMode();
+						break;
 				
-				// #KEY_TITLE
-				case Keys.F8:
-					markee.Visible = !markee.Visible;
-					logo.Visible = !logo.Visible;
-					// 疊加視窗顯示後, 按鍵要回到主視窗
-					Focus();
-					break;
+					// #KEY_TITLE
+					case Keys.F8:
+						markee.Visible = !markee.Visible;
+						logo.Visible = !logo.Visible;
+						// 疊加視窗顯示後, 按鍵要回到主視窗
+						Focus();
+						break;
+				}
 			}
-			inKeyProcess = false;
+			finally
+			{
+				// 處理中出錯也要放開, 不然之後的按鍵都會被丟掉
+				inKeyProcess = false;
+			}
 		}
 	}
 	

@@ -274,6 +274,12 @@ public class Form1Tests : IDisposable
 		start();
 		Assert.Empty(form.lstQue.Items);
 		Assert.False(File.Exists(form.cacheFilePath));
+		// 舊格式的快取只有檔案路徑, 當拖放的檔案播放
+		Dispose();
+		File.WriteAllText(form.cacheFilePath, dir + "clip.mp4\n");
+		start("SavePlaylist=1\n");
+		keys(Keys.Space);
+		playing(" 檔案播放-" + dir + "clip.mp4");
 	}
 
 	[Fact]
