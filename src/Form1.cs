@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Data.Sqlite;
@@ -162,30 +161,30 @@ public partial class Form1 : Form
 	//播放
 	public void playNext()
 	{
-		object db;
+		string[] db;
 		if (lstQue.Items.Count > 0)
 		{
 			trackCount = 1;
 			// lstQue holds the file paths and lstFilename holds the tab-separated display rows at
 			// the same indexes. Both lists must be added to and removed from together, or a title
 			// will be shown against the wrong file.
-			db = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(lstFilename.Items[0], null, "Split", new object[] {"\t"}, null, null, null));
+			db = lstFilename.Items[0].ToString().Split('\t');
 			orgStereo = false;
 			// The title is built as field 1, a space, field 0, a dash, then field 4. For
-			// "12345\tSinger\t\t1\tSong" that gives "Singer 12345-Song".
-			Main.songTitle = Conversions.ToString(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject(NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {1}, null), null, "Trim", new object[0], null, null, null), " "), NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {0}, null), null, "trim", new object[0], null, null, null)), "-"), NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {4}, null), null, "Trim", new object[0], null, null, null)));
-			songName = Conversions.ToString(NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {4}, null), null, "trim", new object[0], null, null, null));
-			songID = Conversions.ToString(NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {1}, null), null, "trim", new object[0], null, null, null));
+			// "周杰倫\t10001\t\t1\t晴天" that gives "10001 周杰倫-晴天".
+			Main.songTitle = db[1].Trim() + " " + db[0].Trim() + "-" + db[4].Trim();
+			songName = db[4].Trim();
+			songID = db[1].Trim();
 			// A row with an empty ID field, such as a dropped file whose row starts with "檔案播放"
 			// and then empty fields, marks the song as pasted.
 			pasted = Operators.CompareString(songID, "", false) == 0;
 			Main.nowPitch = 0;
 			Main.zoomMode = Main.zoomModeStd;
 			
-			theKaraokeChannel = Conversions.ToString(NewLateBinding.LateGet(NewLateBinding.LateIndexGet(db, new object[] {3}, null), null, "Trim", new object[0], null, null, null));
+			theKaraokeChannel = db[3].Trim();
 			// A "(MV)" tag in the title always forces channel "3", overriding the channel stored
 			// in the row.
-			if (Strings.InStr(Conversions.ToString(NewLateBinding.LateIndexGet(db, new object[] {4}, null)), "(MV)", CompareMethod.Binary) > 0)
+			if (Strings.InStr(db[4], "(MV)", CompareMethod.Binary) > 0)
 			{
 				theKaraokeChannel = "3";
 			}
@@ -941,7 +940,7 @@ public partial class Form1 : Form
 			if (Strings.InStrRev(theFileName, ".", -1, CompareMethod.Binary) > 0)
 			{
 				// The extension is cut at the last dot, so "a.b.mpg" becomes "a.b".
-				theFileName = theFileName.Substring(0, Conversions.ToInteger(Operators.SubtractObject(Strings.InStrRev(theFileName, ".", -1, CompareMethod.Binary), 1)));
+				theFileName = theFileName.Substring(0, Strings.InStrRev(theFileName, ".", -1, CompareMethod.Binary) - 1);
 			}
 			// Four tabs put the name into field 4 and leave ID field 1 empty, which is the layout
 			// playNext expects.
@@ -1041,7 +1040,7 @@ public partial class Form1 : Form
 						{
 							// Down stops at the first blank menu row, so padding rows at the end
 							// cannot be selected.
-							if (lstMenu.SelectedIndex < lstMenu.Items.Count - 1 && Operators.ConditionalCompareObjectNotEqual(NewLateBinding.LateGet(lstMenu.Items[lstMenu.SelectedIndex + 1], null, "trim", new object[0], null, null, null), "", false))
+							if (lstMenu.SelectedIndex < lstMenu.Items.Count - 1 && Operators.CompareString(lstMenu.Items[lstMenu.SelectedIndex + 1].ToString().Trim(), "", false) != 0)
 							{
 								var argthis1 = lstMenu;
 								argthis1.SelectedIndex++;
