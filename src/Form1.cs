@@ -554,10 +554,9 @@ public partial class Form1 : Form
 	// 音調
 	public void setPitch()
 	{
-		decimal x;
 		// The pitch scale is 2^(semitones/12). Pitch +2 gives about 1.122462 and -5 gives about
 		// 0.749154.
-		x = Conversions.ToDecimal(Operators.ExponentObject(2, Operators.DivideObject(Main.nowPitch, 12)));
+		decimal x = Convert.ToDecimal(Math.Pow(2, Main.nowPitch / 12.0));
 		// The audio filter chain is cleared first, and the complete chain is set again at the end.
 		mpv_set_property_string(mpv_ctx, "af", "");
 		string stereofilters = "";
@@ -685,9 +684,9 @@ public partial class Form1 : Form
 	{
 		if (Main.isPlaying)
 		{
-			Main.nowPitch = Operators.AddObject(Main.nowPitch, 1);
+			Main.nowPitch += 1;
 			// Pitch is clamped to the range -5 to +5 semitones.
-			if (Operators.ConditionalCompareObjectGreater(Main.nowPitch, 5, false))
+			if (Main.nowPitch > 5)
 			{
 				Main.nowPitch = 5;
 			}
@@ -699,8 +698,8 @@ public partial class Form1 : Form
 	{
 		if (Main.isPlaying)
 		{
-			Main.nowPitch = Operators.SubtractObject(Main.nowPitch, 1);
-			if (Operators.ConditionalCompareObjectLess(Main.nowPitch, -5, false))
+			Main.nowPitch -= 1;
+			if (Main.nowPitch < -5)
 			{
 				Main.nowPitch = -5;
 			}

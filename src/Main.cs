@@ -16,9 +16,8 @@ public static class Main
 	
 	public static bool isPlaying, isPaused, isLoading, StereoMode, karaokeMode, autoPlayMode;
 	public static bool savePlaylist, mixMode, canZoom, remoter, youtube, firstEnter;
-	public static object nowPitch = 0;
 	public static decimal nowPos, nowDuration, mixRatio;
-	public static int nowVolume, zoomMode, zoomModeStd;
+	public static int nowPitch, nowVolume, zoomMode, zoomModeStd;
 	public static string zoomRatio, zoomAdjValue, songFixPath;
 	public static string songTitle = "", nowTitle = "", nowTime = "", playList = "";
 	
