@@ -432,7 +432,7 @@ public partial class Form1 : Form
 				}
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
 			// 靜默處理保存快取失敗，不影響主程式運作
 		}
@@ -500,7 +500,7 @@ public partial class Form1 : Form
 				}
 			}
 		}
-		catch (Exception ex)
+		catch (Exception)
 		{
 			// 靜默處理載入快取失敗，不影響主程式運作
 		}
@@ -984,8 +984,7 @@ public partial class Form1 : Form
 					case Keys.NumPad7:
 					case Keys.NumPad8:
 					case Keys.NumPad9:
-						object theInt;
-						theInt = keyCode - Keys.NumPad0;
+						int theInt = keyCode - Keys.NumPad0;
 						// Song IDs are capped at five digits, and typing a digit clears the menu
 						// selection.
 						if (labSongID.Text.Length < 5)
@@ -1023,8 +1022,7 @@ public partial class Form1 : Form
 						{
 							if (lstMenu.SelectedIndex > 0)
 							{
-								var argthis = lstMenu;
-								argthis.SelectedIndex--;
+								lstMenu.SelectedIndex--;
 							}
 						}
 						break;
@@ -1041,8 +1039,7 @@ public partial class Form1 : Form
 							// cannot be selected.
 							if (lstMenu.SelectedIndex < lstMenu.Items.Count - 1 && Operators.CompareString(lstMenu.Items[lstMenu.SelectedIndex + 1].ToString().Trim(), "", false) != 0)
 							{
-								var argthis1 = lstMenu;
-								argthis1.SelectedIndex++;
+								lstMenu.SelectedIndex++;
 							}
 						}
 						break;
@@ -1089,11 +1086,10 @@ public partial class Form1 : Form
 				
 					// #KEY_BACK
 					case Keys.Back:
-						int theLen;
-						theLen = Microsoft.VisualBasic.Strings.Len(labSongID.Text);
+						int theLen = Strings.Len(labSongID.Text);
 						if (theLen > 0)
 						{
-							labSongID.Text = Microsoft.VisualBasic.Strings.Left(labSongID.Text, theLen - 1);
+							labSongID.Text = Strings.Left(labSongID.Text, theLen - 1);
 						}
 						break;
 				
@@ -1219,7 +1215,7 @@ public partial class Form1 : Form
 	{
 		Main.nowPos = GetCurrentTime();
 		// Forward seeking is capped at the duration, and rewind never goes below zero.
-		SeekTo(Math.Min(Convert.ToDecimal(Main.nowDuration), Main.nowPos + 5m));
+		SeekTo(Math.Min(Main.nowDuration, Main.nowPos + 5m));
 	}
 	
 	public void showStatus()
