@@ -19,7 +19,7 @@ partial class Form1
 		this.labSongID = new System.Windows.Forms.Label();
 		this.labNowTitle = new System.Windows.Forms.Label();
 		this.labStatus = new System.Windows.Forms.Label();
-		this.Label1 = new System.Windows.Forms.Label();
+		this.labTime = new System.Windows.Forms.Label();
 		this.labVolume = new System.Windows.Forms.Label();
 		this.lstFilename = new System.Windows.Forms.ListBox();
 		this.lstQue = new System.Windows.Forms.ListBox();
@@ -40,7 +40,7 @@ partial class Form1
 		this.btnDelete = new System.Windows.Forms.Button();
 		this.btnInsert = new System.Windows.Forms.Button();
 		this.btnPaste = new System.Windows.Forms.Button();
-		this.Timer1 = new System.Windows.Forms.Timer(this.components);
+		this.timerMpv = new System.Windows.Forms.Timer(this.components);
 		this.SuspendLayout();
 		// 
 		// labSongID
@@ -68,12 +68,12 @@ partial class Form1
 		this.labStatus.Size = new System.Drawing.Size(420, 24);
 		this.labStatus.Text = "就緒";
 		// 
-		// Label1
+		// labTime
 		// 
-		this.Label1.Location = new System.Drawing.Point(640, 40);
-		this.Label1.Name = "Label1";
-		this.Label1.Size = new System.Drawing.Size(160, 24);
-		this.Label1.Text = "--:-- / --:--";
+		this.labTime.Location = new System.Drawing.Point(640, 40);
+		this.labTime.Name = "labTime";
+		this.labTime.Size = new System.Drawing.Size(160, 24);
+		this.labTime.Text = "--:-- / --:--";
 		// 
 		// labVolume
 		// 
@@ -234,10 +234,10 @@ partial class Form1
 		this.btnPaste.Text = "貼上";
 		this.btnPaste.Enabled = false;
 		// 
-		// Timer1
+		// timerMpv
 		// 
-		this.Timer1.Interval = 200;
-		this.Timer1.Tick += new System.EventHandler(this.Timer1_Tick);
+		this.timerMpv.Interval = 200;
+		this.timerMpv.Tick += new System.EventHandler(this.timerMpv_Tick);
 		// 
 		// Form1
 		// 
@@ -245,7 +245,7 @@ partial class Form1
 		this.Controls.Add(this.labSongID);
 		this.Controls.Add(this.labNowTitle);
 		this.Controls.Add(this.labStatus);
-		this.Controls.Add(this.Label1);
+		this.Controls.Add(this.labTime);
 		this.Controls.Add(this.labVolume);
 		this.Controls.Add(this.lstFilename);
 		this.Controls.Add(this.lstQue);
@@ -277,7 +277,7 @@ partial class Form1
 	internal System.Windows.Forms.Label labSongID;
 	internal System.Windows.Forms.Label labNowTitle;
 	internal System.Windows.Forms.Label labStatus;
-	internal System.Windows.Forms.Label Label1;
+	internal System.Windows.Forms.Label labTime;
 	internal System.Windows.Forms.Label labVolume;
 	internal System.Windows.Forms.ListBox lstFilename;
 	internal System.Windows.Forms.ListBox lstQue;
@@ -298,5 +298,5 @@ partial class Form1
 	internal System.Windows.Forms.Button btnDelete;
 	internal System.Windows.Forms.Button btnInsert;
 	internal System.Windows.Forms.Button btnPaste;
-	internal System.Windows.Forms.Timer Timer1;
+	internal System.Windows.Forms.Timer timerMpv;
 }

@@ -68,7 +68,7 @@ public partial class Form1 : Form
 		logo = new logo();
 		logo.Show();
 		LoadPlaylistCache();
-		Timer1.Start();
+		timerMpv.Start();
 	}
 	
 	// 讀取 mpv 的屬性, 沒有時傳回 null
@@ -89,7 +89,7 @@ public partial class Form1 : Form
 		return TimeSpan.FromSeconds(Convert.ToDouble(seconds)).ToString("mm\\:ss");
 	}
 	
-	private void Timer1_Tick(object sender, EventArgs e)
+	private void timerMpv_Tick(object sender, EventArgs e)
 	{
 		// 處理 mpv 的事件
 		IntPtr mpvEvent = mpv_wait_event(mpv_ctx, 0);
@@ -125,8 +125,8 @@ public partial class Form1 : Form
 		}
 		if (Main.isPlaying)
 		{
-			Label1.Text = toMinSec(GetCurrentTime()) + " / " + toMinSec(Main.nowDuration);
-			Main.nowTime = Label1.Text;
+			labTime.Text = toMinSec(GetCurrentTime()) + " / " + toMinSec(Main.nowDuration);
+			Main.nowTime = labTime.Text;
 		}
 	}
 	
@@ -353,8 +353,8 @@ public partial class Form1 : Form
 		// This end-of-song handling is skipped entirely while Main.youtube is set.
 		if (!Main.youtube)
 		{
-			Label1.Text = "--:-- / --:--";
-			Main.nowTime = Label1.Text;
+			labTime.Text = "--:-- / --:--";
+			Main.nowTime = labTime.Text;
 			markee.nowPlayTitle = "";
 			markee.labMarkee.Text = markee.ktvMarkee;
 			labNowTitle.Text = "";
